@@ -1,0 +1,8 @@
+namespace Telbeno.Zalsatia.Diagnostics
+{
+    public class FunctionalityErrorData
+    {
+        public string Functionality { get; set; }
+        public string ErrorMessage { get; set; }
+    }
+}

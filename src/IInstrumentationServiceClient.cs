@@ -1,0 +1,6 @@
+namespace Telbeno.Zalsatia.Diagnostics.Service
+{
+    public interface IInstrumentationServiceClient : IInstrumentation
+    {
+    }
+}
