@@ -143,10 +143,10 @@ namespace Telbeno.Zalsatia.Diagnostics
 
         private void ReadInstrumentationSettings()
         {
-            string enableInstrumentationConfig = TelbenoConfiguration.TelbenoConfigurationInstance.GetSingleValue("EnableInstrumentation");
+            string settingValue = TelbenoConfiguration.TelbenoConfigurationInstance.GetSingleValue("EnableInstrumentation");
             // bool.TryParse accepts only "true" or "false" in any letter case, with surrounding
             // spaces allowed; a missing value, a null or any other text turns instrumentation off.
-            bool isParsed = bool.TryParse(enableInstrumentationConfig, out m_InstrumentationEnabled);
+            bool isParsed = bool.TryParse(settingValue, out m_InstrumentationEnabled);
             if (!isParsed)
             {
                 m_InstrumentationEnabled = false;
@@ -156,8 +156,8 @@ namespace Telbeno.Zalsatia.Diagnostics
             // instrumentation off it keeps its default of false.
             if (m_InstrumentationEnabled)
             {
-                enableInstrumentationConfig = TelbenoConfiguration.TelbenoConfigurationInstance.GetSingleValue("EnableErrorLogging");
-                isParsed = bool.TryParse(enableInstrumentationConfig, out m_IsErrorLoggingEnabled);
+                settingValue = TelbenoConfiguration.TelbenoConfigurationInstance.GetSingleValue("EnableErrorLogging");
+                isParsed = bool.TryParse(settingValue, out m_IsErrorLoggingEnabled);
                 if (!isParsed)
                 {
                     m_IsErrorLoggingEnabled = false;
